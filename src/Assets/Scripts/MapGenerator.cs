@@ -89,9 +89,10 @@ public class MapGenerator
 		
 		//指定のところにSとGを入れる
 		int _start = width * startY + startX;
-		resultList1dim.Insert(_start, Block.Start);
 		int _goal = width * goalY + goalX;
-		resultList1dim.Insert(_goal, Block.Goal);
+		if(_goal < _start) resultList1dim.Insert(_goal, Block.Goal);
+		resultList1dim.Insert(_start, Block.Start);
+		if(_goal > _start) resultList1dim.Insert(_goal, Block.Goal);
 		
 		// 2次元配列にする
 		List<List<Block>> resultList2dim = new List<List<Block>>(_all);

@@ -94,9 +94,10 @@ public class MapGeneratorObject : MonoBehaviour
 		
 		//指定のところにSとGを入れる
 		int _start = width * startY + startX;
-		resultList1dim.Insert(_start, MapGenerator.Block.Start);
 		int _goal = width * goalY + goalX;
-		resultList1dim.Insert(_goal, MapGenerator.Block.Goal);
+		if(_goal < _start) resultList1dim.Insert(_goal, MapGenerator.Block.Goal);
+		resultList1dim.Insert(_start, MapGenerator.Block.Start);
+		if(_goal > _start) resultList1dim.Insert(_goal, MapGenerator.Block.Goal);
 		
 		// 2次元配列にする
 		List<List<MapGenerator.Block>> resultList2dim = new List<List<MapGenerator.Block>>(_all);
