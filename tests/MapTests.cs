@@ -9,7 +9,7 @@ using Block = MapGenerator.Block;
 public class MapTests
 {
 	[Fact]
-	public void ReadMapFileGivesEachCharactersBlockOneListALine ()
+	public void ReadMapFileGivesEachCharactersBlockOneListALine()
 	{
 		string path = Path.GetTempFileName();
 		File.WriteAllText(path, "SG-xmMudlrUDLR\nGS\n");
@@ -22,7 +22,7 @@ public class MapTests
 	[Theory]
 	[InlineData(0, 0, 3, 2)]
 	[InlineData(3, 2, 0, 0)] // ゴールがスタートより前
-	public void GenerateRandomMapPlacesWhatIsAsked (int startX, int startY, int goalX, int goalY)
+	public void GenerateRandomMapPlacesWhatIsAsked(int startX, int startY, int goalX, int goalY)
 	{
 		var map = MapGenerator.GenerateRandomMap(4, 3, startX, startY, goalX, goalY, 2, 3, 1, 1, 1, 42);
 		Assert.Equal(3, map.Count);
@@ -37,7 +37,7 @@ public class MapTests
 	}
 
 	[Fact]
-	public void SavedStageListLoadsBack ()
+	public void SavedStageListLoadsBack()
 	{
 		string path = Path.GetTempFileName();
 		var saved = new Stage { list = new StageList {
