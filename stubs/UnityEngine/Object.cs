@@ -190,7 +190,7 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator()
 		{
-			return children.ToList().GetEnumerator();
+			return children.GetEnumerator();
 		}
 	}
 
