@@ -15,6 +15,7 @@ public class GameTests
 	public GameTests()
 	{
 		foreach(GameObject go in Object.FindObjectsOfType<GameObject>()) Object.Destroy(go);
+		Input.held = null;
 	}
 
 	static void Open(string level)
@@ -70,6 +71,16 @@ public class GameTests
 	}
 
 	[Fact]
+	public void StartStatueShootsTheQuadrantItsAngleIsNearest()
+	{
+		OpenStage(1);
+		Engine.StatueAt(3, 0).transform.localEulerAngles.y = 359.99f;
+		Engine.Frame("Fire2");
+		Engine.Fly();
+		Assert.True(GameObject.FindGameObjectWithTag("StageIdSetter").GetComponent<StageIdSetter>().clearFlag);
+	}
+
+	[Fact]
 	public void WeaponTurnsAStatueAQuarterAndLeavesTheGoal()
 	{
 		OpenStage(2);
@@ -96,7 +107,13 @@ public class GameTests
 		Assert.Equal(title, text.text);
 		Assert.Equal(clearFlag ? Color.red : Color.blue, text.color);
 		Assert.True(setter.clearFlag);
+		Input.held = "Z";
+		Engine.Frame(null);
+		Assert.Equal("ResultScene", Application.loadedLevelName);
 		Engine.Frame("Z");
+		Assert.Equal("TitleScene", Application.loadedLevelName);
+		Engine.Build();
+		Engine.Frame(null);
 		Assert.Equal("TitleScene", Application.loadedLevelName);
 	}
 

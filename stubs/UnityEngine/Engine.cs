@@ -82,8 +82,15 @@ namespace UnityEngine
 	{
 		// このフレームに押されているキーかボタンの名前。エンジン役が 1 フレームだけ入れる。
 		public static string pressed;
+		// 前のフレームから押したままのキーの名前。
+		public static string held;
 
 		public static bool GetKey(KeyCode key)
+		{
+			return pressed == key.ToString() || held == key.ToString();
+		}
+
+		public static bool GetKeyDown(KeyCode key)
 		{
 			return pressed == key.ToString();
 		}
@@ -91,6 +98,14 @@ namespace UnityEngine
 		public static bool GetButtonDown(string buttonName)
 		{
 			return pressed == buttonName;
+		}
+	}
+
+	public static class Mathf
+	{
+		public static int RoundToInt(float f)
+		{
+			return (int)MathF.Round(f);
 		}
 	}
 

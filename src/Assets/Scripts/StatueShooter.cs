@@ -94,7 +94,7 @@ public class StatueShooter : MonoBehaviour
 		// 最初の方向を求める
 		int firstStatueState = 4;
 		float ang = transform.localEulerAngles.y;
-		if(statueState == MapGenerator.Block.Start)	firstStatueState = (int)ang / 90 % 4;
+		if(statueState == MapGenerator.Block.Start)	firstStatueState = Mathf.RoundToInt(ang / 90) % 4;
 		if(statueState == MapGenerator.Block.Left || firstStatueState == 0){
 			foreach(var _statShooter in statueShooterList){
 				if((_statShooter.mapVect.y == mapVect.y) && (_statShooter.mapVect.x < mapVect.x)){

@@ -35,6 +35,6 @@ public class Result : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if(Input.GetKey(KeyCode.Z)) Application.LoadLevel("TitleScene");
+		if(Input.GetKeyDown(KeyCode.Z)) Application.LoadLevel("TitleScene");
 	}
 }

@@ -9,6 +9,6 @@ public class Title : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(Input.GetKey(KeyCode.Z)) Application.LoadLevel("StageScene");
+		if(Input.GetKeyDown(KeyCode.Z)) Application.LoadLevel("StageScene");
 	}
 }
