@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using System.Collections.Generic;
 using System.IO;
 /** マップを自動生成するクラス。 */
 public class MapGenerator
